@@ -539,6 +539,7 @@ namespace ConexaoTS
             resources.ApplyResources(this.comboBoxIpServidor, "comboBoxIpServidor");
             this.comboBoxIpServidor.Name = "comboBoxIpServidor";
             this.comboBoxIpServidor.SelectedIndexChanged += new EventHandler(this.comboBoxIpServidor_SelectedIndexChanged);
+            this.comboBoxIpServidor.KeyDown += new KeyEventHandler(this.comboBoxIpServidor_SelectedIndexChanged);
             this.comboBoxIpServidor.Validating += new System.ComponentModel.CancelEventHandler(this.comboBoxUsuario_Validating);
             // 
             // label2

@@ -41,7 +41,7 @@ namespace Dravonix.Core.Util
                     lastTimeExecutionGC = DateTime.Now;
                 }
 
-                if (DateTime.Now.Subtract(lastTimeExecutionGC).TotalMinutes >= qtdHorasExecucao)
+                if (DateTime.Now.Subtract(lastTimeExecutionGC).TotalHours >= qtdHorasExecucao)
                 {
                     lastTimeExecutionGC = DateTime.Now;
                     return true;
