@@ -12,10 +12,10 @@ namespace Dravonix.Core.WebService
             return controleSistema.ExisteAtualizacao(codigoAcesso);
         }
 
-        public static void ExisteConfiguracaoSistemaEmpresa(string codigoAcesso)
+        public static bool ExisteConfiguracaoSistemaEmpresa(string codigoAcesso)
         {
             var controleSistema = new WebReferences.ControleSistema.ControleSistema();
-            controleSistema.ExisteConfiguracaoSistemaEmpresa(codigoAcesso);
+            return controleSistema.ExisteConfiguracaoSistemaEmpresa(codigoAcesso);
         }
 
         public static void EnviarConfiguracoesSistema(string codigoAcesso, ConfiguracaoSistema configuracao)

@@ -1,5 +1,7 @@
 using System;
 using Dravonix.Core.Util;
+using Dravonix.Core.WebService;
+using Dravonix.Core.WebService.Classes;
 
 namespace Exemplo
 {
@@ -18,6 +20,11 @@ namespace Exemplo
             Console.WriteLine("Hash (SHA256 com salt): " + hash);
             Console.WriteLine("Confere com o texto: " + Hash.VerificarHash(texto, Hash.TipoHash.SHA256, hash));
             Console.WriteLine("Confere com outro texto: " + Hash.VerificarHash(texto + "!", Hash.TipoHash.SHA256, hash));
+
+            string mensagem;
+            string estado = args.Length > 1 ? args[1] : "SP";
+            Cidade[] cidades = Geografia.ConsultaCidade("BR", estado, "codigo de acesso", out mensagem);
+            Console.WriteLine("Cidades de " + estado + " (Geografia): " + (cidades == null ? mensagem : string.Join(", ", Array.ConvertAll(cidades, c => c.nome))));
         }
     }
 }
