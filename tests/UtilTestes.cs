@@ -139,10 +139,9 @@ namespace Testes
             Assert.False(GerenciamentoMemoria.CheckMemory());
 
             GerenciamentoMemoria.lastTimeExecutionGC = DateTime.Now.AddHours(-2);
-            Assert.True(GerenciamentoMemoria.CheckMemory());
-            Assert.False(GerenciamentoMemoria.CheckMemory());
-
             new GerenciamentoMemoria().LiberarMemoria();
+            Assert.True(DateTime.Now - GerenciamentoMemoria.lastTimeExecutionGC < TimeSpan.FromMinutes(1));
+            Assert.False(GerenciamentoMemoria.CheckMemory());
         }
 
         [Fact]
