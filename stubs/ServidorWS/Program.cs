@@ -104,10 +104,20 @@ namespace ServidorWS
             contexto.Response.Close();
         }
 
+        static XElement Elemento(XElement metodo, string nome)
+        {
+            return metodo.Elements().FirstOrDefault(e => e.Name.LocalName == nome);
+        }
+
         static string Parametro(XElement metodo, string nome)
         {
-            XElement parametro = metodo.Elements().FirstOrDefault(e => e.Name.LocalName == nome);
+            XElement parametro = Elemento(metodo, nome);
             return parametro == null ? "" : parametro.Value.Trim();
+        }
+
+        static IEnumerable<XElement> Campos(XElement item)
+        {
+            return item.Attributes().Select(a => new XElement(a.Name.LocalName, a.Value));
         }
 
         static XElement Retorno(int status, string mensagem, params object[] conteudo)
@@ -135,14 +145,15 @@ namespace ServidorWS
                     {
                         return Retorno(1, "CEP não encontrado");
                     }
-                    return Retorno(0, "OK", cep.Attributes().Select(a => new XElement(a.Name.LocalName, a.Value)));
+                    return Retorno(0, "OK", Campos(cep));
                 case "WSConsultaPais":
                     return Lista("pais", geografia.Elements("pais"), "Nenhum país encontrado");
                 case "WSConsultaEstado":
                     return Lista("estado", Estados(Parametro(metodo, "siglaPais")), "Nenhum estado encontrado");
                 case "WSConsultaCidade":
+                    string siglaEstado = Parametro(metodo, "siglaEstado");
                     IEnumerable<XElement> cidades = Estados(Parametro(metodo, "siglaPais"))
-                        .Where(e => string.Equals((string)e.Attribute("sigla"), Parametro(metodo, "siglaEstado"), StringComparison.OrdinalIgnoreCase))
+                        .Where(e => string.Equals((string)e.Attribute("sigla"), siglaEstado, StringComparison.OrdinalIgnoreCase))
                         .Elements("cidade");
                     return Lista("cidade", cidades, "Nenhuma cidade encontrada");
             }
@@ -158,7 +169,7 @@ namespace ServidorWS
 
         static XElement Lista(string elemento, IEnumerable<XElement> itens, string naoEncontrado)
         {
-            List<XElement> encontrados = itens.Select(i => new XElement(elemento, i.Attributes().Select(a => new XElement(a.Name.LocalName, a.Value)))).ToList();
+            List<XElement> encontrados = itens.Select(i => new XElement(elemento, Campos(i))).ToList();
             if (encontrados.Count == 0)
             {
                 return Retorno(1, naoEncontrado);
@@ -169,7 +180,7 @@ namespace ServidorWS
         static object ControleSistema(XElement metodo)
         {
             string codigoAcesso = Parametro(metodo, "codigoAcesso");
-            XElement configuracao = metodo.Elements().FirstOrDefault(e => e.Name.LocalName == "configuracao");
+            XElement configuracao = Elemento(metodo, "configuracao") ?? new XElement("configuracao");
             switch (metodo.Name.LocalName)
             {
                 case "ExisteAtualizacao":
@@ -177,11 +188,11 @@ namespace ServidorWS
                 case "ExisteConfiguracaoSistemaEmpresa":
                     return configuracoesEmpresa.ContainsKey(codigoAcesso) ? "true" : "false";
                 case "EnviarConfiguracaoSistema":
-                    configuracoesSistema[codigoAcesso] = configuracao ?? new XElement("configuracao");
+                    configuracoesSistema[codigoAcesso] = configuracao;
                     atualizacoes.Add(codigoAcesso);
                     return null;
                 case "EnviarConfiguracaoSistemaEmpresa":
-                    configuracoesEmpresa[codigoAcesso] = configuracao ?? new XElement("configuracao");
+                    configuracoesEmpresa[codigoAcesso] = configuracao;
                     atualizacoes.Add(codigoAcesso);
                     return null;
                 case "ReceberConfiguracaoSistemaEmpresa":
