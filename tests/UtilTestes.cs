@@ -1,7 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
+using System.Threading.Tasks;
 using Dravonix.Core.Util;
 using Xunit;
 
@@ -21,6 +23,13 @@ namespace Testes
         public string nome { get; set; }
         public int idade { get; set; }
         public Endereco endereco { get; set; }
+        public List<Endereco> enderecos { get; set; }
+    }
+
+    public class Ponto
+    {
+        public Ponto(int x) { this.x = x; }
+        public int x { get; set; }
     }
 
     public class UtilTestes
@@ -38,6 +47,7 @@ namespace Testes
             Assert.NotEqual("senha secreta", cifrado);
             Assert.Equal("senha secreta", new Crypt(provedor) { Key = "chave de teste" }.Decrypt(cifrado));
             Assert.Null(crypt.Decrypt("não é base64"));
+            Assert.Equal("ação", crypt.Decrypt(crypt.Encrypt("ação")));
         }
 
         [Theory]
@@ -50,6 +60,11 @@ namespace Testes
 
             Assert.NotEqual("texto original", codificado);
             Assert.Equal("texto original", new Criptografia(tipo).Decodificar(codificado, "chave123"));
+
+            string chaveLonga = "chave com mais de trinta e dois caracteres";
+            Task<string> comChaveLonga = Task.Run(() => new Criptografia(tipo).Decodificar(new Criptografia(tipo).Codificar("texto original", chaveLonga), chaveLonga));
+            Assert.True(comChaveLonga.Wait(10000));
+            Assert.Equal("texto original", comChaveLonga.Result);
         }
 
         [Theory]
@@ -109,7 +124,7 @@ namespace Testes
         [Fact]
         public void CloneCopiaValoresEClonaObjetosAninhados()
         {
-            Pessoa pessoa = new Pessoa { nome = "Ana", idade = 30, endereco = new Endereco { rua = "Rua A" } };
+            Pessoa pessoa = new Pessoa { nome = "Ana", idade = 30, endereco = new Endereco { rua = "Rua A" }, enderecos = new List<Endereco> { new Endereco { rua = "Rua C" } } };
 
             Pessoa copia = (Pessoa)Cloneable.Clone(pessoa);
             pessoa.endereco.rua = "Rua B";
@@ -118,6 +133,17 @@ namespace Testes
             Assert.Equal(30, copia.idade);
             Assert.NotSame(pessoa.endereco, copia.endereco);
             Assert.Equal("Rua A", copia.endereco.rua);
+            Assert.NotSame(pessoa.enderecos[0], copia.enderecos[0]);
+            Assert.Equal("Rua C", copia.enderecos[0].rua);
+        }
+
+        [Fact]
+        public void CloneDeTipoSoComConstrutorComParametroDeVetorEDeDicionario()
+        {
+            Assert.Equal(5, ((Ponto)Cloneable.Clone(new Ponto(5))).x);
+            Assert.Equal(new[] { 1, 2 }, (int[])Cloneable.Clone(new[] { 1, 2 }));
+            Dictionary<string, Endereco> copia = (Dictionary<string, Endereco>)Cloneable.Clone(new Dictionary<string, Endereco> { { "casa", new Endereco { rua = "Rua D" } } });
+            Assert.Equal("Rua D", copia["casa"].rua);
         }
 
         [Fact]

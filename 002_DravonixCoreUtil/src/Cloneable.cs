@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Reflection;
 
 namespace Dravonix.Core.Util
@@ -14,12 +15,20 @@ namespace Dravonix.Core.Util
                 System.Drawing.Bitmap bmp = src as System.Drawing.Bitmap;
                 return bmp.Clone();
             }
+            //vetor: copia do vetor com os itens clonados
+            if (tp.IsArray)
+            {
+                Array vetor = (Array)((Array)src).Clone();
+                if (vetor.Rank == 1)
+                    for (int i = vetor.GetLowerBound(0); i <= vetor.GetUpperBound(0); i++) vetor.SetValue(ClonarItem(vetor.GetValue(i)), i);
+                return vetor;
+            }
             //克隆一个对等类型的对象
             Object dest = CreateInstance(tp);
             //深拷贝一份值类型，对对象类型只拷贝一份引用
             foreach (PropertyInfo pi in tp.GetProperties(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
             {
-                if (pi.CanWrite)
+                if (pi.CanWrite && pi.GetIndexParameters().Length == 0)
                 {
                     if (pi.PropertyType.IsValueType || pi.PropertyType.IsEnum || pi.PropertyType.Equals(typeof(System.String)) || pi.PropertyType == typeof(byte[]))
                         pi.SetValue(dest, pi.GetValue(src, null), null);
@@ -46,14 +55,25 @@ namespace Dravonix.Core.Util
                     }
                 }
             }
+            //listas e dicionários: copia os itens clonados
+            if (src is IDictionary)
+                foreach (DictionaryEntry item in (IDictionary)src) ((IDictionary)dest).Add(item.Key, ClonarItem(item.Value));
+            else if (src is IList)
+                foreach (object item in (IList)src) ((IList)dest).Add(ClonarItem(item));
             return dest;
+        }
+
+        private static object ClonarItem(object item)
+        {
+            if (item == null || item is ValueType || item is string) return item;
+            return Clone(item);
         }
 
         private static object CreateInstance(Type type)
         {
             object instance = null;
             //无参构造函数
-            if ((type.GetConstructor(Type.EmptyTypes)) != null)
+            if (type.IsValueType || (type.GetConstructor(Type.EmptyTypes)) != null)
             {
                 instance = Activator.CreateInstance(type);
             }
@@ -65,7 +85,7 @@ namespace Dravonix.Core.Util
                 object[] args = new object[parameterInfo.Length];
                 for (int i = 0; i < parameterInfo.Length; i++)
                 {
-                    if (parameterInfo[i].DefaultValue != null)
+                    if (parameterInfo[i].DefaultValue != null && parameterInfo[i].DefaultValue != DBNull.Value)
                     {
                         args[i] = parameterInfo[i].DefaultValue;
                     }

@@ -40,13 +40,13 @@ namespace Dravonix.Core.Util
                 int MenorKey = 0;
                 int ValorKey = criptografia.LegalKeySizes[0].MinSize;
 
-                while (Key.Length * 8 > ValorKey)
+                while (Key.Length * 8 > ValorKey && ValorKey < criptografia.LegalKeySizes[0].MaxSize)
                 {
                     MenorKey = ValorKey;
                     ValorKey += criptografia.LegalKeySizes[0].SkipSize;
                 }
 
-                KeyReservada = Key.PadRight(ValorKey / 8, ' ');
+                KeyReservada = Key.PadRight(ValorKey / 8, ' ').Substring(0, ValorKey / 8);
             }
             else
             {
@@ -56,9 +56,16 @@ namespace Dravonix.Core.Util
             return ASCIIEncoding.ASCII.GetBytes(KeyReservada);
         }
 
+        private Byte[] ValidarIV(string Key)
+        {
+            Byte[] iv = ValidarKey(Key);
+            Array.Resize(ref iv, criptografia.BlockSize / 8);
+            return iv;
+        }
+
         public string Codificar(string strValorOriginal, string strKey)
         {
-            ICryptoTransform criptografia = this.criptografia.CreateEncryptor(ValidarKey(strKey), ValidarKey(strKey));
+            ICryptoTransform criptografia = this.criptografia.CreateEncryptor(ValidarKey(strKey), ValidarIV(strKey));
 
             UnicodeEncoding ue = new UnicodeEncoding();
             byte[] valorOriginal = ue.GetBytes(strValorOriginal);
@@ -79,7 +86,7 @@ namespace Dravonix.Core.Util
 
         public string Decodificar(string strValorCodificado, string strKey)
         {
-            ICryptoTransform criptografia = this.criptografia.CreateDecryptor(ValidarKey(strKey), ValidarKey(strKey));
+            ICryptoTransform criptografia = this.criptografia.CreateDecryptor(ValidarKey(strKey), ValidarIV(strKey));
 
             Byte[] valorCodificado = Convert.FromBase64String(strValorCodificado);
             Byte[] valorOriginalDesCriptografado = PerformCryptoOperation(criptografia, valorCodificado);

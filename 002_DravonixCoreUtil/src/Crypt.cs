@@ -162,7 +162,7 @@ namespace Dravonix.Core.Util
         public virtual string Encrypt( string plainText )
         {
             // Convert the plaintext string to a byte array.
-            byte [] plainBytes = Encoding.ASCII.GetBytes( plainText );
+            byte [] plainBytes = Encoding.UTF8.GetBytes( plainText );
 
             // Get the secret key.
             byte [] key = GetKey();
