@@ -41,13 +41,15 @@ namespace ConexaoTS
                 }
 
                 XmlSerializer serializer = new XmlSerializer(typeof(ListaInfoLogin));
-                FileStream fileStream = new FileStream(file, FileMode.Open, FileAccess.Read);
-                XmlReaderSettings settings = new XmlReaderSettings { DtdProcessing = DtdProcessing.Prohibit, XmlResolver = null };
+                using (FileStream fileStream = new FileStream(file, FileMode.Open, FileAccess.Read))
+                {
+                    XmlReaderSettings settings = new XmlReaderSettings { DtdProcessing = DtdProcessing.Prohibit, XmlResolver = null };
 
-                ListaInfoLogin lista = (ListaInfoLogin)serializer.Deserialize(XmlReader.Create(fileStream, settings));
-                fileStream.Close();
+                    ListaInfoLogin lista = (ListaInfoLogin)serializer.Deserialize(XmlReader.Create(fileStream, settings));
+                    fileStream.Close();
 
-                return lista;
+                    return lista;
+                }
             }
             catch
             {

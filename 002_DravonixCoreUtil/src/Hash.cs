@@ -37,6 +37,7 @@ namespace Dravonix.Core.Util
 
                 // Fill the salt with cryptographically strong byte values.
                 rng.GetNonZeroBytes(saltBytes);
+                rng.Dispose();
             }
 
             // Convert plain text into a byte array.
@@ -84,6 +85,7 @@ namespace Dravonix.Core.Util
 
             // Compute hash value of our plain text with appended salt.
             byte[] hashBytes = hash.ComputeHash(plainTextWithSaltBytes);
+            hash.Dispose();
 
             // Create array which will hold hash and original salt bytes.
             byte[] hashWithSaltBytes = new byte[hashBytes.Length + saltBytes.Length];

@@ -39,6 +39,7 @@ namespace Dravonix.Core.Util
         {
             Bitmap bmpImage = new Bitmap(img);
             Bitmap bmpCrop = bmpImage.Clone(cropArea, bmpImage.PixelFormat);
+            bmpImage.Dispose();
             return bmpCrop;
         }
 

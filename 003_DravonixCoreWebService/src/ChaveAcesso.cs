@@ -180,7 +180,9 @@ namespace Dravonix.Core.WebService
 					using (StreamReader reader = new StreamReader(response.GetResponseStream()))
 						externalIpString = reader.ReadToEnd();
 
-				int i1 = externalIpString.IndexOf("Address: ") + 9;
+				int i1 = externalIpString.IndexOf("Address: ");
+				if (i1 < 0) return string.Empty;
+				i1 += 9;
 				int i2 = externalIpString.LastIndexOf("</body>");
 				externalIpString = externalIpString.Substring(i1, i2 - i1);
 				return externalIpString;
