@@ -92,7 +92,7 @@ namespace ConexaoTS
             }
 
             bool contem = false;
-            InfoLogin sair = null;
+            InfoLogin remover = null;
 
             if (usuarios.lista.Count > 0)
             {
@@ -123,16 +123,16 @@ namespace ConexaoTS
                         }
                         else
                         {
-                            sair = obj;
+                            remover = obj;
                         }
                     }
                 }
             }
             if (contem)
             {
-                if (sair != null)
+                if (remover != null)
                 {
-                    usuarios.lista.Remove(sair);
+                    usuarios.lista.Remove(remover);
                 }
             }
             else
@@ -298,7 +298,7 @@ namespace ConexaoTS
             }
         }
 
-        private void lembrarUsuarioCheckEdit_CheckedChanged(object sender, EventArgs e)
+        private void checkBoxLembrarUsuario_CheckedChanged(object sender, EventArgs e)
         {
             if (!checkBoxLembrarUsuario.Checked)
             {
@@ -306,7 +306,7 @@ namespace ConexaoTS
             }
         }
 
-        private void lembrarSenhaCheckEdit_CheckedChanged(object sender, EventArgs e)
+        private void checkBoxLembrarSenha_CheckedChanged(object sender, EventArgs e)
         {
             if (checkBoxLembrarSenha.Checked)
             {
@@ -348,7 +348,7 @@ namespace ConexaoTS
             }
         }
 
-        private void comboBoxIpServidor_SelectedIndexChanged(object sender, KeyEventArgs e)
+        private void comboBoxIpServidor_KeyDown(object sender, KeyEventArgs e)
         {
             try
             {
@@ -539,7 +539,7 @@ namespace ConexaoTS
             resources.ApplyResources(this.comboBoxIpServidor, "comboBoxIpServidor");
             this.comboBoxIpServidor.Name = "comboBoxIpServidor";
             this.comboBoxIpServidor.SelectedIndexChanged += new EventHandler(this.comboBoxIpServidor_SelectedIndexChanged);
-            this.comboBoxIpServidor.KeyDown += new KeyEventHandler(this.comboBoxIpServidor_SelectedIndexChanged);
+            this.comboBoxIpServidor.KeyDown += new KeyEventHandler(this.comboBoxIpServidor_KeyDown);
             this.comboBoxIpServidor.Validating += new System.ComponentModel.CancelEventHandler(this.comboBoxUsuario_Validating);
             // 
             // label2
@@ -566,7 +566,7 @@ namespace ConexaoTS
             this.checkBoxLembrarUsuario.Name = "checkBoxLembrarUsuario";
             this.checkBoxLembrarUsuario.TabStop = false;
             this.checkBoxLembrarUsuario.UseVisualStyleBackColor = true;
-            this.checkBoxLembrarUsuario.CheckedChanged += new EventHandler(this.lembrarUsuarioCheckEdit_CheckedChanged);
+            this.checkBoxLembrarUsuario.CheckedChanged += new EventHandler(this.checkBoxLembrarUsuario_CheckedChanged);
             // 
             // checkBoxLembrarSenha
             // 
@@ -574,7 +574,7 @@ namespace ConexaoTS
             this.checkBoxLembrarSenha.Name = "checkBoxLembrarSenha";
             this.checkBoxLembrarSenha.TabStop = false;
             this.checkBoxLembrarSenha.UseVisualStyleBackColor = true;
-            this.checkBoxLembrarSenha.CheckedChanged += new EventHandler(this.lembrarSenhaCheckEdit_CheckedChanged);
+            this.checkBoxLembrarSenha.CheckedChanged += new EventHandler(this.checkBoxLembrarSenha_CheckedChanged);
             // 
             // buttonConectar
             // 
