@@ -139,7 +139,7 @@ namespace ConexaoTS
             {
                 InfoLogin obj = new InfoLogin();
                 obj.usuarioWindows = Environment.UserName;
-                obj.servidor = comboBoxIpServidor.Text.ToString();
+                obj.servidor = comboBoxIpServidor.Text;
                 obj.impressoras = impressoras;
                 obj.discos = discos;
                 if (checkBoxLembrarUsuario.Checked)
@@ -188,11 +188,11 @@ namespace ConexaoTS
                         {
                             if (item.usuarioWindows.Equals(Environment.UserName))
                             {
-                                comboBoxIpServidor.Items.Add(item.servidor.ToString());
+                                comboBoxIpServidor.Items.Add(item.servidor);
 
                                 if (!string.IsNullOrEmpty(item.nome))
                                 {
-                                    comboBoxUsuario.Items.Add(item.nome.ToString());
+                                    comboBoxUsuario.Items.Add(item.nome);
                                 }
                             }
                         }
@@ -327,11 +327,6 @@ namespace ConexaoTS
                 {
                     buttonConectar.Focus();
                 }
-                if (string.IsNullOrEmpty(comboBoxIpServidor.Text.ToString()))
-                {
-                    comboBoxIpServidor.Focus();
-                    return;
-                }
                 if (string.IsNullOrEmpty(comboBoxIpServidor.Text))
                 {
                     comboBoxIpServidor.Focus();
@@ -340,7 +335,7 @@ namespace ConexaoTS
                 GravarDados();
                 ShowIcon = false;
                 Hide();
-                new Conexao(comboBoxIpServidor.Text.ToString(), comboBoxUsuario.Text, textBoxSenha.Text, impressoras, discos, cor, nome).ShowDialog();
+                new Conexao(comboBoxIpServidor.Text, comboBoxUsuario.Text, textBoxSenha.Text, impressoras, discos, cor, nome).ShowDialog();
                 Close();
             }
             catch
@@ -352,9 +347,9 @@ namespace ConexaoTS
         {
             try
             {
-                if (!string.IsNullOrEmpty(comboBoxIpServidor.Text.ToString()))
+                if (!string.IsNullOrEmpty(comboBoxIpServidor.Text))
                 {
-                    TabEnter((object)sender, e);
+                    TabEnter(sender, e);
                 }
             }
             catch
@@ -366,9 +361,9 @@ namespace ConexaoTS
         {
             try
             {
-                if (!string.IsNullOrEmpty(comboBoxUsuario.Text.ToString()))
+                if (!string.IsNullOrEmpty(comboBoxUsuario.Text))
                 {
-                    TabEnter((object)sender, e);
+                    TabEnter(sender, e);
                 }
             }
             catch
@@ -380,9 +375,9 @@ namespace ConexaoTS
         {
             try
             {
-                if (!string.IsNullOrEmpty(textBoxSenha.Text.ToString()))
+                if (!string.IsNullOrEmpty(textBoxSenha.Text))
                 {
-                    TabEnter((object)sender, e);
+                    TabEnter(sender, e);
                 }
             }
             catch

@@ -15,8 +15,8 @@ namespace Dravonix.Core.Util
             float nPercentW = 0;
             float nPercentH = 0;
 
-            nPercentW = ((float)size.Width / (float)sourceWidth);
-            nPercentH = ((float)size.Height / (float)sourceHeight);
+            nPercentW = ((float)size.Width / sourceWidth);
+            nPercentH = ((float)size.Height / sourceHeight);
             if (nPercentH < nPercentW)
                 nPercent = nPercentH;
             else
