@@ -80,7 +80,7 @@ namespace ConexaoTS
         private void salvarConfiguracaoLogin()
         {
             Crypt c = new Crypt(CryptProvider.DES);
-            c.Key = @"CHAVE_PLACEHOLDER";
+            c.Key = InfoLogin.keyInfoLogin;
             if (usuarios == null)
             {
                 usuarios = new ListaInfoLogin();
@@ -257,7 +257,7 @@ namespace ConexaoTS
                                                 if (item.gravaSenha)
                                                 {
                                                     Crypt c = new Crypt(CryptProvider.DES);
-                                                    c.Key = @"CHAVE_PLACEHOLDER";
+                                                    c.Key = InfoLogin.keyInfoLogin;
                                                     if (item.senha != null)
                                                         textBoxSenha.Text = c.Decrypt(item.senha);
                                                     comboBoxUsuario.Text = item.nome;
