@@ -37,12 +37,10 @@ namespace Dravonix.Core.Util
             string KeyReservada;
             if (criptografia.LegalKeySizes.Length > 0)
             {
-                int MenorKey = 0;
                 int ValorKey = criptografia.LegalKeySizes[0].MinSize;
 
                 while (Key.Length * 8 > ValorKey && ValorKey < criptografia.LegalKeySizes[0].MaxSize)
                 {
-                    MenorKey = ValorKey;
                     ValorKey += criptografia.LegalKeySizes[0].SkipSize;
                 }
 
