@@ -17,9 +17,9 @@ namespace Dravonix.Core.Util
 
         public static T ByteArrayObjeto(byte[] b)
         {
-            System.IO.MemoryStream memoryStream = new MemoryStream(b);
+            MemoryStream memoryStream = new MemoryStream(b);
 
-            System.Runtime.Serialization.Formatters.Binary.BinaryFormatter binaryFormatter = new BinaryFormatter();
+            BinaryFormatter binaryFormatter = new BinaryFormatter();
 
             memoryStream.Position = 0L;
             return (T)binaryFormatter.Deserialize(memoryStream);

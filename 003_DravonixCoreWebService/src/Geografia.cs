@@ -23,7 +23,7 @@ namespace Dravonix.Core.WebService
 			var geografia = CriarGeografiaServiço();
 			geografia.AuthenticationSoapHeaderValue = header;
 
-			var xml = (System.Xml.XmlElement)geografia.WSConsultaCEP(cep);
+			var xml = (XmlElement)geografia.WSConsultaCEP(cep);
 
 			mensagemRetorno = xml.GetElementsByTagName("mensagem")[0].InnerText;
 
@@ -61,7 +61,7 @@ namespace Dravonix.Core.WebService
 					resultado = new Pais[paises.Count];
 
 					for(var indice = 0; indice < paises.Count; indice++)
-						resultado[indice] = Pais.ConvertePais((System.Xml.XmlElement)paises[indice]);
+						resultado[indice] = Pais.ConvertePais((XmlElement)paises[indice]);
 				}	
 
 				return resultado;
@@ -98,7 +98,7 @@ namespace Dravonix.Core.WebService
 					resultado = new Estado[estados.Count];
 
 					for(var indice = 0; indice < estados.Count; indice++)
-						resultado[indice] = Estado.ConverteEstado((System.Xml.XmlElement)estados[indice]);
+						resultado[indice] = Estado.ConverteEstado((XmlElement)estados[indice]);
 				}	
 
 				return resultado;
@@ -135,7 +135,7 @@ namespace Dravonix.Core.WebService
 					resultado = new Cidade[cidades.Count];
 
 					for(var indice = 0; indice < cidades.Count; indice++)
-						resultado[indice] = Cidade.ConverteCidade((System.Xml.XmlElement)cidades[indice]);
+						resultado[indice] = Cidade.ConverteCidade((XmlElement)cidades[indice]);
 				}	
 
 				return resultado;
