@@ -46,7 +46,6 @@ namespace ConexaoTS
                     XmlReaderSettings settings = new XmlReaderSettings { DtdProcessing = DtdProcessing.Prohibit, XmlResolver = null };
 
                     ListaInfoLogin lista = (ListaInfoLogin)serializer.Deserialize(XmlReader.Create(fileStream, settings));
-                    fileStream.Close();
 
                     return lista;
                 }
